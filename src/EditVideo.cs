@@ -74,8 +74,8 @@ namespace SplitBlaster
                 // square so the exact width and height are shown.
                 string crop_f = "-vf scale=" + wn.width + ":" + wn.height + ",setsar=1:1";
                 if (!wn.change_size) crop_f = "";
-                int len2 = item.partslist[part_no].end - item.partslist[part_no].start;
-                len2 = item.partslist[part_no].end;
+                total_time = item.partslist[part_no].end - item.partslist[part_no].start;
+                int len2 = item.partslist[part_no].end;
                 string remove_sound = "";
                 if (wn.remove_audio) remove_sound = " -an ";
                 // -ss and -to come after -i, so both count in seconds from the start of the

@@ -136,6 +136,7 @@ namespace SplitBlaster.VideoCreator
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             kryptonButton2.Text = "Step 2: Download";
+            kryptonButton2.Enabled = true;
             if (!stop)
             {
                 MessageBox.Show("Finished downloading videos. To add the videos to Split Blaster click on 'Step 3: Add to Split Blaster'.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
