@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 
@@ -116,7 +117,7 @@ namespace SplitBlaster
                     return false;
                 }
             }
-            catch (Exception) { return false; }
+            catch (Exception ex) { error = ex.Message; return false; }
             // A missing output file, or one under 500 bytes, counts as a failed encode whatever
             // the exit code.
             FileInfo file_info = new FileInfo(outfile);
@@ -173,7 +174,7 @@ namespace SplitBlaster
         {
             string myTrimmedString = "";
             int secs = -1;
-            if (result == "") if (result.Contains("Invalid data found when processing input") || result.Contains("could not find codec parameters"))
+            if (result != "") if (result.Contains("Invalid data found when processing input") || result.Contains("could not find codec parameters"))
                 {
                     Win.WriteAllText(Win.dir + "\\errors\\ffmpeg_invalid.txt", result);
                     error = "Video encoder is not supported.";
@@ -215,7 +216,7 @@ namespace SplitBlaster
                     // to parse, secs stays -1.
                     secs = int.Parse(myTrimmedString.Split(':')[0]) * 60 * 60;
                     secs += int.Parse(myTrimmedString.Split(':')[1]) * 60;
-                    secs += (int)double.Parse(myTrimmedString.Split(':')[2]);
+                    secs += (int)double.Parse(myTrimmedString.Split(':')[2], CultureInfo.InvariantCulture);
                 }
                 catch (Exception) { }
             }
@@ -235,7 +236,7 @@ namespace SplitBlaster
         {
             string myTrimmedString = "";
             double secs = 0;
-            if (result == "") if (result.Contains("Invalid data found when processing input") || result.Contains("could not find codec parameters")) return 0;
+            if (result != "") if (result.Contains("Invalid data found when processing input") || result.Contains("could not find codec parameters")) return 0;
                 try
                 {
                     // The pattern needs a space after the value.
@@ -248,7 +249,7 @@ namespace SplitBlaster
                     {
                         secs = int.Parse(myTrimmedString.Split(':')[0]) * 60 * 60;
                         secs += int.Parse(myTrimmedString.Split(':')[1]) * 60;
-                        secs += (double)(int)double.Parse(myTrimmedString.Split(':')[2]);
+                        secs += (double)(int)double.Parse(myTrimmedString.Split(':')[2], CultureInfo.InvariantCulture);
                     }
                     catch (Exception) { }
                 }

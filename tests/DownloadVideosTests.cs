@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using SplitBlaster;
 using SplitBlaster.VideoCreator;
@@ -72,6 +73,7 @@ public class DownloadVideosTests : IClassFixture<VideoSite>
         List<Videos> list = Helpers.Field<List<Videos>>(dlg, "list");
         Helpers.Field<TextBox>(dlg, "kryptonTextBox2").Text = downloads;
         AddLinks(dlg, "youtube.com/watch?v=abc123\nyoutube.com/watch?v=missing");
+        dlg.Show();
 
         Helpers.Call(dlg, "backgroundWorker1_DoWork", null);
         Helpers.Field<CheckBox>(dlg, "kryptonCheckBox1").Checked = false;
@@ -89,6 +91,53 @@ public class DownloadVideosTests : IClassFixture<VideoSite>
         Assert.Equal(new[] { list[0].outfile, list[2].outfile }, wn.vid.lst.Select(si => si.videofile));
         Assert.All(wn.vid.lst, si => Assert.Equal(10, si.length));
         Assert.Equal(2, new VideoCreator().vid.lst.Count);
+    }
+
+    [Fact]
+    public void Step2OnItsOwnThread_AlsoDownloadsLinksAddedMeanwhile()
+    {
+        DownloadVideos dlg = new DownloadVideos();
+        List<Videos> list = Helpers.Field<List<Videos>>(dlg, "list");
+        string downloads = Helpers.Folder();
+        Helpers.Field<TextBox>(dlg, "kryptonTextBox2").Text = downloads;
+        AddLinks(dlg, "youtube.com/watch?v=abc123");
+        // Step 1 again while the worker waits for the window to show that it is downloading.
+        Helpers.Field<Label>(dlg, "status").TextChanged += (s, e) => { if (list.Count == 1) AddLinks(dlg, "youtube.com/watch?v=abc123"); };
+        dlg.Show();
+        // As under a debugger on Windows: a control used off its window's thread throws.
+        Control.CheckForIllegalCrossThreadCalls = true;
+        try
+        {
+            Task worker = Task.Run(() => Helpers.Call(dlg, "backgroundWorker1_DoWork", null));
+            while (!worker.IsCompleted) Application.DoEvents();
+            worker.Wait();
+        }
+        finally
+        {
+            Control.CheckForIllegalCrossThreadCalls = false;
+            dlg.Close();
+        }
+
+        Assert.Equal(new[] { "Downloaded", "Downloaded" }, list.Select(v => v.status));
+        Assert.Equal(2, Directory.GetFiles(downloads).Length);
+    }
+
+    [Fact]
+    public void Stop_LetsStep2StartAgain()
+    {
+        DownloadVideos dlg = new DownloadVideos();
+        Button step2 = Helpers.Field<Button>(dlg, "kryptonButton2");
+        Helpers.Field<TextBox>(dlg, "kryptonTextBox2").Text = Helpers.Folder();
+        AddLinks(dlg, "youtube.com/watch?v=abc123");
+        dlg.Show();
+
+        Helpers.Call(dlg, "kryptonButton2_Click", EventArgs.Empty);
+        // Stop, before the worker's end can run on this thread.
+        Helpers.Call(dlg, "kryptonButton2_Click", EventArgs.Empty);
+        while (step2.Text != "Step 2: Download") Application.DoEvents();
+
+        Assert.True(step2.Enabled);
+        dlg.Close();
     }
 
     [Fact]

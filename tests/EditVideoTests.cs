@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using SplitBlaster;
 using SplitBlaster.VideoCreator;
 using Xunit;
@@ -25,6 +27,23 @@ public class EditVideoTests
 
         Assert.Equal(-1, editvid.GetOnlyDuration("clip.mp4: Invalid data found when processing input", false));
         Assert.NotEqual("", editvid.error);
+    }
+
+    [Fact]
+    public void Times_ReadTheSameInACommaCulture()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            EditVideo editvid = new EditVideo(0);
+            Assert.Equal(125, editvid.GetOnlyDuration("  Duration: 00:02:05.48, start: 0.000000", false));
+            Assert.Equal(62, editvid.GetCurrentTime("frame=25 time=00:01:02.50 bitrate=1.0kbits/s"));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     [Fact]

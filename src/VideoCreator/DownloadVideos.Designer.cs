@@ -90,29 +90,35 @@ namespace SplitBlaster.VideoCreator
 
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            foreach (Videos item in list)
+            // The controls belong to the window's thread, so they are read and written there.
+            string folder = "";
+            bool hd = false;
+            Invoke((MethodInvoker)delegate { folder = kryptonTextBox2.Text; hd = kryptonCheckBox1.Checked; });
+            // By index, as Step 1 can add links while this runs.
+            for (int n = 0; n < list.Count; n++)
             {
+                Videos item = list[n];
                 if (stop)
                 {
                     break;
                 }
                 if (item.status != "Downloaded")
                 {
-                    status.Text = "Downloading videos";
+                    Invoke((MethodInvoker)delegate { status.Text = "Downloading videos"; });
                     try
                     {
                         string VideoID = Regex.Match(item.videolink, @"youtu(?:\.be|be\.com)/(?:.*v(?:/|=)|(?:.*/)?)([a-zA-Z0-9-_]+)").Groups[1].Value;
-                        string outfile = kryptonTextBox2.Text + "\\" + VideoID + ".flv";
+                        string outfile = folder + "\\" + VideoID + ".flv";
                         int i = 1;
                         while (File.Exists(outfile))
                         {
-                            outfile = kryptonTextBox2.Text + "\\" + VideoID + i + ".flv";
+                            outfile = folder + "\\" + VideoID + i + ".flv";
                             i++;
                         }
                         item.outfile = outfile;
                         int index = list.IndexOf(item);
                         DownloadYouTube yo = new DownloadYouTube(item.videolink,
-                            outfile, kryptonCheckBox1.Checked, index,this);
+                            outfile, hd, index,this);
                         yo.Changed += new DownloadYouTube.PercentageH(yo_Changed);
                         yo.Start(ref stop);
                         item.outfile = yo.file;
@@ -176,6 +182,7 @@ namespace SplitBlaster.VideoCreator
             for (int i = 0; i < links.Length && !stop; i++)
             {
                 string s = links[i];
+                if (s.Trim() == "") continue;
                 s = s.Replace("https", "http");
                 if (!s.Contains("http://")) s = "http://" + s;
                 list.Add(new Videos(s));
@@ -186,6 +193,11 @@ namespace SplitBlaster.VideoCreator
 
         private void kryptonButtonadd_Click(object sender, EventArgs e)
         {
+            if (kryptonButton2.Text != "Step 2: Download")
+            {
+                kryptonButton1_Click(sender, e);
+                return;
+            }
             int exist = list.Count(x => x.outfile != "" && File.Exists(x.outfile));
             if (exist == 0)
             {

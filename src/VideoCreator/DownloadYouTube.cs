@@ -23,8 +23,8 @@ namespace SplitBlaster.VideoCreator
         private bool hd = false;
         private int index = 0;
         /// <summary>
-        /// The path written: outfile with the extension of the stream's type, or "" when nothing
-        /// was downloaded.
+        /// The path written: outfile with the extension of the stream's type, and a number when that
+        /// name is taken, or "" when nothing was downloaded.
         /// </summary>
         public string file = "";
         public string error = "";
@@ -64,7 +64,10 @@ namespace SplitBlaster.VideoCreator
                     .Select(s => HttpUtility.ParseQueryString(s)).ToArray();
                 NameValueCollection stream = streams.FirstOrDefault(s => s["quality"].StartsWith("hd") == hd) ?? streams[0];
                 string type = stream["type"].Split(';')[0];
-                file = Path.ChangeExtension(outfile, type.Substring(type.IndexOf('/') + 1).Replace("x-", ""));
+                string extension = type.Substring(type.IndexOf('/') + 1).Replace("x-", "");
+                file = Path.ChangeExtension(outfile, extension);
+                // As Step 2 does for .flv, a number keeps an earlier download of the video.
+                for (int i = 1; File.Exists(file); i++) file = Path.ChangeExtension(outfile, null) + i + "." + extension;
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(stream["url"]);
                 using (WebResponse response = request.GetResponse())
