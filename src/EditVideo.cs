@@ -142,10 +142,10 @@ namespace SplitBlaster
 
                     if (total_time != 0)
                     {
-                        dat += e.Data.ToString();
-                        if (e.Data.ToString().Contains("not within the main"))
+                        dat += e.Data;
+                        if (e.Data.Contains("not within the main"))
                             error = "The watermark image is larger than the video. Select a smaller watermark (or a larger video)";
-                        double time = GetCurrentTime(e.Data.ToString());
+                        double time = GetCurrentTime(e.Data);
                         // If time is 45 and total_time is 180, percent is 25.
                         if (time != 0)
                             percent = (int)(time * 100 / total_time);
@@ -249,7 +249,7 @@ namespace SplitBlaster
                     {
                         secs = int.Parse(myTrimmedString.Split(':')[0]) * 60 * 60;
                         secs += int.Parse(myTrimmedString.Split(':')[1]) * 60;
-                        secs += (double)(int)double.Parse(myTrimmedString.Split(':')[2], CultureInfo.InvariantCulture);
+                        secs += (int)double.Parse(myTrimmedString.Split(':')[2], CultureInfo.InvariantCulture);
                     }
                     catch (Exception) { }
                 }
