@@ -76,14 +76,13 @@ namespace SplitBlaster
                 string crop_f = "-vf scale=" + wn.width + ":" + wn.height + ",setsar=1:1";
                 if (!wn.change_size) crop_f = "";
                 total_time = item.partslist[part_no].end - item.partslist[part_no].start;
-                int len2 = item.partslist[part_no].end;
                 string remove_sound = "";
                 if (wn.remove_audio) remove_sound = " -an ";
                 // -ss and -to come after -i, so both count in seconds from the start of the
                 // source. -to is the end time, not a length: a part of 30..90 gives 60 seconds of
                 // video.
                 string parameters = "-y -i \"" + item.videofile + "\" -qscale:v 1 -ss " + item.partslist[part_no].start 
-                    + " -to " + len2 + " " + remove_sound + crop_f + " \"" 
+                    + " -to " + item.partslist[part_no].end + " " + remove_sound + crop_f + " \"" 
                     + outfile + "\"";
                 // Stores the same command line in a batch file so it can be run by hand.
                 Win.WriteAllText("data\\command3.bat", "ffmpeg " + parameters);
