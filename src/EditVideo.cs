@@ -73,8 +73,8 @@ namespace SplitBlaster
                 }
                 // The size filter is added only when change_size is set. setsar=1:1 keeps pixels
                 // square so the exact width and height are shown.
-                string crop_f = "-vf scale=" + wn.width + ":" + wn.height + ",setsar=1:1";
-                if (!wn.change_size) crop_f = "";
+                string size_filter = "-vf scale=" + wn.width + ":" + wn.height + ",setsar=1:1";
+                if (!wn.change_size) size_filter = "";
                 total_time = item.partslist[part_no].end - item.partslist[part_no].start;
                 string remove_sound = "";
                 if (wn.remove_audio) remove_sound = " -an ";
@@ -82,7 +82,7 @@ namespace SplitBlaster
                 // source. -to is the end time, not a length: a part of 30..90 gives 60 seconds of
                 // video.
                 string parameters = "-y -i \"" + item.videofile + "\" -qscale:v 1 -ss " + item.partslist[part_no].start 
-                    + " -to " + item.partslist[part_no].end + " " + remove_sound + crop_f + " \"" 
+                    + " -to " + item.partslist[part_no].end + " " + remove_sound + size_filter + " \"" 
                     + outfile + "\"";
                 // Stores the same command line in a batch file so it can be run by hand.
                 Win.WriteAllText("data\\command3.bat", "ffmpeg " + parameters);
@@ -264,15 +264,15 @@ namespace SplitBlaster
         {
             try
             {
-                ProcessStartInfo pCommadn = new ProcessStartInfo();
-                pCommadn.FileName = "data\\ffmpeg.exe";
-                pCommadn.Arguments = "-i \"" + video_file + "\"";
+                ProcessStartInfo command = new ProcessStartInfo();
+                command.FileName = "data\\ffmpeg.exe";
+                command.Arguments = "-i \"" + video_file + "\"";
 
-                pCommadn.RedirectStandardError = true;
-                pCommadn.UseShellExecute = false;
-                pCommadn.CreateNoWindow = true;
-                pCommadn.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-                Process commandProcess = System.Diagnostics.Process.Start(pCommadn);
+                command.RedirectStandardError = true;
+                command.UseShellExecute = false;
+                command.CreateNoWindow = true;
+                command.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                Process commandProcess = System.Diagnostics.Process.Start(command);
 
                 string result = "";
                 using (StreamReader reader = commandProcess.StandardError)
