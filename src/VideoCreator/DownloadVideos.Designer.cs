@@ -421,7 +421,6 @@ namespace SplitBlaster.VideoCreator
             this.kryptonCheckBox1.Size = new System.Drawing.Size(152, 20);
             this.kryptonCheckBox1.TabIndex = 14;
             this.kryptonCheckBox1.Text = "Download videos in HD";
-            this.kryptonCheckBox1.Text = "Download videos in HD";
             // 
             // kryptonButton5
             // 
