@@ -145,11 +145,11 @@ public class DownloadVideosTests : IClassFixture<VideoSite>
     {
         string downloads = Helpers.Folder();
         bool stop = true;
-        DownloadYouTube yo = new DownloadYouTube("http://youtube.com/watch?v=abc123", Path.Combine(downloads, "abc123.flv"), true, 0, null);
+        DownloadYouTube download = new DownloadYouTube("http://youtube.com/watch?v=abc123", Path.Combine(downloads, "abc123.flv"), true, 0, null);
 
-        yo.Start(ref stop);
+        download.Start(ref stop);
 
-        Assert.Equal("", yo.file);
+        Assert.Equal("", download.file);
         Assert.Empty(Directory.GetFiles(downloads));
     }
 }

@@ -117,13 +117,13 @@ namespace SplitBlaster.VideoCreator
                         }
                         item.outfile = outfile;
                         int index = list.IndexOf(item);
-                        DownloadYouTube yo = new DownloadYouTube(item.videolink,
+                        DownloadYouTube download = new DownloadYouTube(item.videolink,
                             outfile, hd, index,this);
-                        yo.Changed += new DownloadYouTube.PercentageH(yo_Changed);
-                        yo.Start(ref stop);
-                        item.outfile = yo.file;
-                        if (yo.error == "" && !stop) list[index].status = "Downloaded";
-                        else list[index].status = yo.error;
+                        download.Changed += new DownloadYouTube.PercentageH(download_Changed);
+                        download.Start(ref stop);
+                        item.outfile = download.file;
+                        if (download.error == "" && !stop) list[index].status = "Downloaded";
+                        else list[index].status = download.error;
                         if (stop) list[index].status = "Not downloaded";
                         objectListView1.RefreshObject(list[index]);
                         
@@ -133,7 +133,7 @@ namespace SplitBlaster.VideoCreator
             }
         }
 
-        void yo_Changed(long percent, int index)
+        void download_Changed(long percent, int index)
         {
             list[index].status = percent + "%";
             objectListView1.RefreshObject(list[index]);
